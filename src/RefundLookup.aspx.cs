@@ -27,7 +27,7 @@ namespace Welririx.Billing
         protected EditBox ebLineItem;
         protected EditBox ebAdjustmentType;
         protected EditBox ebAdjustmentDate;
-        protected DropDownBox ddAdjustmentStatus;
+        protected DropDownBox ddStatus;
         protected DropDownBox ddAdjustment;
         protected GroupArea gaAdjustmentResults;
         protected Grid gdAdjustmentResults;
