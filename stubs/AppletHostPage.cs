@@ -63,7 +63,7 @@ namespace Welririx.UI.Web
 			if (moniker != null)
 			{
 				Applet applet;
-				m_result += Applet.Open(this, moniker, Request.QueryString["key"], out applet);
+				m_result += Applet.Start(this, moniker, Request.QueryString["key"], out applet);
 				if (m_result.IsSuccess && applet.ViewUrl != null) Response.Redirect(applet.WindowUrl ?? Request.Path + "?id=" + applet.Register());
 				return;
 			}

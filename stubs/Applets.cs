@@ -164,13 +164,8 @@ namespace Welririx.UI.Web
 		/// <summary>Opens the child applet in place of this one; onClose gets what it closes with.</summary>
 		public Result CallChildApplet(string moniker, EventDelegate onClose, params object[] args)
 		{
-			Applet child = (Applet)Create(moniker, typeof(Applet));
-			if (child == null) return NotAvailable(moniker);
-			child.Parent = this;
-			child.m_onClose = onClose;
-			child.Page = Page;
-			Result result = child.SetDefaultValues();
-			result += child.InitView(args.Length > 0 ? args[0] : null);
+			Applet child;
+			Result result = Start(Page, moniker, args.Length > 0 ? args[0] : null, out child, c => { c.Parent = this; c.m_onClose = onClose; });
 			if (result.IsSuccess && child.ViewUrl != null) Child = child;
 			return result;
 		}
@@ -188,22 +183,20 @@ namespace Welririx.UI.Web
 		/// <summary>Opens the viewer applet on key; an info viewer steps through keys.</summary>
 		internal Result Zoom(string moniker, object key, List<object> keys)
 		{
-			Applet viewer = (Applet)Create(moniker, typeof(Applet));
-			if (viewer == null) return NotAvailable(moniker);
-			viewer.Page = Page;
-			if (viewer is InfoViewerApplet) ((InfoViewerApplet)viewer).Keys = keys;
-			Result result = viewer.SetDefaultValues();
-			return result.IsSuccess ? result + viewer.InitView(key) : result;
+			Applet viewer;
+			return Start(Page, moniker, key, out viewer, v => { if (v is InfoViewerApplet) ((InfoViewerApplet)v).Keys = keys; });
 		}
 
-		/// <summary>Creates the applet named by moniker and starts it on key, if any.</summary>
-		internal static Result Open(AppletHostPage page, string moniker, string key, out Applet applet)
+		/// <summary>Creates the applet named by moniker, lets prepare set it up, runs SetDefaultValues
+		/// and starts it on key, if any.</summary>
+		internal static Result Start(AppletHostPage page, string moniker, object key, out Applet applet, Action<Applet> prepare = null)
 		{
 			applet = (Applet)Create(moniker, typeof(Applet));
 			if (applet == null) return NotAvailable(moniker);
 			applet.Page = page;
+			prepare?.Invoke(applet);
 			Result result = applet.SetDefaultValues();
-			return result.IsSuccess ? result + (key == null ? applet.InitView() : applet.InitView((object)key)) : result;
+			return result.IsSuccess ? result + (key == null ? applet.InitView() : applet.InitView(key)) : result;
 		}
 
 		/// <summary>Puts the kept values into the freshly loaded view, then runs InitialLoad.</summary>
