@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Welririx.Core;
 using Xunit;
 
@@ -163,7 +164,7 @@ namespace Welririx.Billing.Tests
 			string html = m_browser.Click("tPageRefundPayments");
 			string table = html.Substring(html.IndexOf("grdRefundPayments"));
 			Assert.Equal(new[] { "Item Amount", "Type", "Adjustment", "OverPayment", "Deposit" },
-				System.Text.RegularExpressions.Regex.Matches(table.Substring(0, table.IndexOf("</tr>")), "\">([^<]*)</th>").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value));
+				Regex.Matches(table.Substring(0, table.IndexOf("</tr>")), "\">([^<]*)</th>").Cast<Match>().Select(m => m.Groups[1].Value));
 		}
 	}
 }

@@ -29,12 +29,14 @@ namespace Welririx.Billing.Tests
 			m_start.BeginErrorReadLine();
 			using (HttpClient client = new HttpClient())
 			{
-				for (DateTime end = DateTime.Now.AddMinutes(3); ; Thread.Sleep(1000))
+				for (DateTime end = DateTime.Now.AddMinutes(3); DateTime.Now < end && !m_start.HasExited; Thread.Sleep(1000))
 				{
 					try { if (client.GetAsync(new Uri(Root, "Billing.css")).Result.IsSuccessStatusCode) return; }
-					catch (AggregateException) when (DateTime.Now < end && !m_start.HasExited) { }
+					catch (AggregateException) { }
 				}
 			}
+			Dispose();
+			throw new InvalidOperationException("The site did not start.");
 		}
 
 		public void Dispose()
