@@ -119,6 +119,10 @@ namespace Welririx.Billing
             /// Null Object in a method.
             /// </summary>
             public const Int64 NULLObject = 2L;
+            /// <summary>
+            /// The user may not view refunds.
+            /// </summary>
+            public const Int64 ACCESSDenied = 3L;
         }
         #endregion protected
 
@@ -176,8 +180,7 @@ namespace Welririx.Billing
         public Result InitView(Int32 p_iRefundKey){
             Result Result = Result.Success;
 
-            // Without access the method returns Success and nothing is opened, so callers cannot
-            // tell a denial from a successful open.
+            // Without access nothing is opened and the denial is reported.
             if (CurrentUser.HasAccess(8485))
             {
                 //set the search keys for the search key component of the component list
@@ -206,6 +209,11 @@ namespace Welririx.Billing
                 {
                     Result += base.OpenWindow(this.PageUrl, m_WIDTH, m_HEIGHT);
                 }
+            }
+            else
+            {
+                Result += new Result(this, (Int64)ResultCodesApplet.ACCESSDenied, ResultSeverity.LOGERROR,
+                    "You do not have access to refund information.");
             }
             return Result;
         }

@@ -20,6 +20,7 @@ namespace Welririx.Billing
 		public struct ResultCodesApplet
 		{
 			public const long CONTROLNotFound = 0;
+			public const long ACCESSDenied = 1;
 		}// end struct ResultCodes
 		const string m_ACCOUNTNUMBER_SEARCHApplet = "Welririx.Billing.AccountNumberPopupApplet";
 		//================================
@@ -63,9 +64,11 @@ namespace Welririx.Billing
 			// Tests to see if user has permission to access this applet
 			if (CurrentUser.HasAccess((long)ResourceAccess.RefundLookup))
 			{
-				// Users without refund-lookup access get Success with no view set up, so callers
-				// cannot tell denial from a normal start.
 				result += InitView(false, this.PageUrl);
+			}
+			else
+			{
+				result += new Result(this, ResultCodesApplet.ACCESSDenied, ResultSeverity.Error, "You do not have access to Refund Lookup.");
 			}
 			return result;
 		}// end InitView

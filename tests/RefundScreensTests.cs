@@ -37,13 +37,13 @@ namespace Welririx.Billing.Tests
 		}
 
 		[Fact]
-		public void AppletsWithoutTheirRightShowNothing()
+		public void AppletsWithoutTheirRightShowNothingAndSaySo()
 		{
 			RefundLookupApplet lookup = new RefundLookupApplet { CurrentUser = new WebUser("8485") };
-			Assert.True(lookup.InitView().IsSuccess);
+			Assert.Equal(new[] { "You do not have access to Refund Lookup." }, lookup.InitView().Messages);
 			Assert.Null(lookup.ViewUrl);
 			RefundInfoviewerApplet viewer = new RefundInfoviewerApplet { CurrentUser = new WebUser("8484") };
-			Assert.True(viewer.InitView(1).IsSuccess);
+			Assert.Equal(new[] { "You do not have access to refund information." }, viewer.InitView(1).Messages);
 			Assert.Null(viewer.WindowUrl);
 		}
 
