@@ -194,7 +194,7 @@ namespace Welririx.Billing
                 else
                 {
                     //Base the Result off the existing Result + LOGERROR.
-                    Result += new Result(this, (Int64)ResultCodesApplet.NULLComponent, ResultSeverity.LOGERROR,
+                    Result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.LOGERROR,
                         "NULL Refund object in COMPLIST in InitView().");
                 }
                 //initialize the view
@@ -212,7 +212,7 @@ namespace Welririx.Billing
             }
             else
             {
-                Result += new Result(this, (Int64)ResultCodesApplet.ACCESSDenied, ResultSeverity.LOGERROR,
+                Result += new Result(this, ResultCodesApplet.ACCESSDenied, ResultSeverity.LOGERROR,
                     "You do not have access to refund information.");
             }
             return Result;
@@ -235,7 +235,7 @@ namespace Welririx.Billing
             else
             {
                 //Base the Result off the existing Result + LOGERROR.
-                Result += new Result(this, (Int64)ResultCodesApplet.NULLComponent, ResultSeverity.LOGERROR,
+                Result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.LOGERROR,
                     "NULL Refund object in COMPLIST in InitialLoad().");
             }
             // Rendering is skipped on any earlier failure, so a failed LoadByKey never shows a
@@ -276,7 +276,7 @@ namespace Welririx.Billing
             else
             {
                 // set Result
-                result += new Result(this, (Int64)ResultCodesApplet.NULLObject, ResultSeverity.LOGERROR,
+                result += new Result(this, ResultCodesApplet.NULLObject, ResultSeverity.LOGERROR,
                     "NULL p_objRefundKey in InfoNextButtonClicked().");
             }
             return result;
@@ -306,7 +306,7 @@ namespace Welririx.Billing
             else
             {
                 // set Result
-                result += new Result(this, (Int64)ResultCodesApplet.NULLObject, ResultSeverity.LOGERROR,
+                result += new Result(this, ResultCodesApplet.NULLObject, ResultSeverity.LOGERROR,
                     "NULL p_objRefundKey in InfoPreviousButtonClicked().");
             }
             return result;
@@ -517,7 +517,7 @@ namespace Welririx.Billing
                 }
                 else
                 {
-                    result += new Result(this, (Int64)ResultCodesApplet.NOTFOUNDControl, ResultSeverity.LOGERROR,
+                    result += new Result(this, ResultCodesApplet.NOTFOUNDControl, ResultSeverity.LOGERROR,
                         "NOT FOUND Grid Control in DisplayRefundItemChildGrid().");
                 }
             }
@@ -620,7 +620,7 @@ namespace Welririx.Billing
             else
             {
                 //Base the Result off the existing Result + LOGERROR.
-                result += new Result(this, (Int64)ResultCodesApplet.NULLComponent, ResultSeverity.LOGERROR,
+                result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.LOGERROR,
                   "NULL Refund object in COMPLIST in RenderAdjustmentDynamicControls().");
             }
            
@@ -640,7 +640,7 @@ namespace Welririx.Billing
                 if (gaAdjustment != null)
                 {
                     gaAdjustment.IconUrl = m_REFUNDIcon;
-                    gaAdjustment.Title = "REFUND # " + Converter.CastToInt(objRefund.RefundKey);
+                    gaAdjustment.Title = "REFUND # " + objRefund.RefundKey;
                     // Clearing first keeps a Next or Previous re-render from stacking a second
                     // summary on the old one.
                     gaAdjustment.Controls.Clear();
@@ -654,21 +654,21 @@ namespace Welririx.Billing
                     else
                     {
                         //Base the Result off the existing Result + LOGERROR.
-                        result += new Result(this, (Int64)ResultCodesApplet.NULLComponent, ResultSeverity.LOGERROR,
+                        result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.LOGERROR,
                             "DynamicGUI object is NULL in RenderAdjustmentDynamicControls().");
                     }
                 }
                 else
                 {
                     //Base the Result off the existing Result + LOGERROR.
-                    result += new Result(this, (Int64)ResultCodesApplet.NOTFOUNDControl, ResultSeverity.LOGERROR,
+                    result += new Result(this, ResultCodesApplet.NOTFOUNDControl, ResultSeverity.LOGERROR,
                         "Parent GroupArea cannot be found in RenderAdjustmentDynamicControls().");
                 }
             }
             else
             {
                 //Base the Result off the existing Result + LOGERROR.
-                result += new Result(this, (Int64)ResultCodesApplet.NULLComponent, ResultSeverity.LOGERROR,
+                result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.LOGERROR,
                     "NULL Refund object in COMPLIST in RenderAdjustmentDynamicControls().");
             }
             return result;

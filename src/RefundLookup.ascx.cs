@@ -127,7 +127,7 @@ namespace Welririx.Billing
 			{
 				// The current account box text is passed to the pop-up, and OnCloseAccountPopup
 				// receives the result when it closes.
-				result += this.CallChildApplet(m_ACCOUNTNUMBER_SEARCHApplet, new Welririx.UI.Web.Events.EventDelegate(OnCloseAccountPopup), new object[] { (String)(Converter.CastToString(o_objCtrlVal)) });
+				result += this.CallChildApplet(m_ACCOUNTNUMBER_SEARCHApplet, new EventDelegate(OnCloseAccountPopup), new object[] { Converter.CastToString(o_objCtrlVal) });
 			}
 			else
 			{
@@ -172,7 +172,7 @@ namespace Welririx.Billing
 					{
 						btnButton.Visible = false;
 					}
-					else if (Converter.CastToString(btnButton.ID).EndsWith("SearchSearchButton"))
+					else if (btnButton.ID.EndsWith("SearchSearchButton"))
 					{
 						// Only the search button checks page validation before posting back.
 						btnButton.ValidatesPageControls = true;
