@@ -142,17 +142,17 @@ namespace Welririx.Billing
 		/// Set the defaults for the Refund Info viewer
 		/// </summary>
 		protected override Result SetDefaultValues() {
-			Result Result = Result.Success;
+			Result result = Result.Success;
 			// Base defaults must run first so CompList exists before the Refund component is added
 			// to it.
-			Result += base.SetDefaultValues();
-			IRefund Refund = NewComponent( m_REFUNDMoniker ) as IRefund;
-			if (Refund != null){
+			result += base.SetDefaultValues();
+			IRefund objRefund = NewComponent( m_REFUNDMoniker ) as IRefund;
+			if (objRefund != null){
 				// Every later lookup by m_REFUND depends on this entry; if NewComponent fails,
 				// those lookups log NULLComponent instead of throwing.
-				CompList.Add(Refund, m_REFUND );
+				CompList.Add(objRefund, m_REFUND );
 			}
-			return Result;
+			return result;
 		}
 		/// <summary>
 		/// No Refund state settings variables to clean.
@@ -178,7 +178,7 @@ namespace Welririx.Billing
 		/// </param>
 		/// <returns></returns>
         public Result InitView(Int32 p_iRefundKey){
-            Result Result = Result.Success;
+            Result result = Result.Success;
 
             // Without access nothing is opened and the denial is reported.
             if (CurrentUser.HasAccess(8485))
@@ -194,28 +194,28 @@ namespace Welririx.Billing
                 else
                 {
                     //Base the Result off the existing Result + LOGERROR.
-                    Result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.LOGERROR,
+                    result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.LOGERROR,
                         "NULL Refund object in COMPLIST in InitView().");
                 }
                 //initialize the view
-                if (Result.IsSuccess)
+                if (result.IsSuccess)
                 {
                     // Each step runs only if all earlier steps succeeded, so a missing component
                     // means no view setup and no window.
-                    Result += base.InitInfoViewer(p_iRefundKey, m_REFUND);
+                    result += base.InitInfoViewer(p_iRefundKey, m_REFUND);
                 }
                 //open the window
-                if (Result.IsSuccess)
+                if (result.IsSuccess)
                 {
-                    Result += base.OpenWindow(this.PageUrl, m_WIDTH, m_HEIGHT);
+                    result += base.OpenWindow(this.PageUrl, m_WIDTH, m_HEIGHT);
                 }
             }
             else
             {
-                Result += new Result(this, ResultCodesApplet.ACCESSDenied, ResultSeverity.LOGERROR,
+                result += new Result(this, ResultCodesApplet.ACCESSDenied, ResultSeverity.LOGERROR,
                     "You do not have access to refund information.");
             }
-            return Result;
+            return result;
         }
 		/// <summary>
 		/// Determine if the Refund is a valid object in this environment
@@ -223,29 +223,29 @@ namespace Welririx.Billing
 		/// </summary>
 		/// <returns></returns>
 		protected override Result InitialLoad(){
-            Result Result = Result.Success;
+            Result result = Result.Success;
 			// Base loading runs before the refund loads so the view keys it restores are in place.
-			Result += base.InitialLoad();
+			result += base.InitialLoad();
             IRefund objRefund = this.CompList.GetByID(m_REFUND) as IRefund;
             if (objRefund != null)
             {
                 //load the actual refund
-                Result += objRefund.LoadByKey();
+                result += objRefund.LoadByKey();
             }
             else
             {
                 //Base the Result off the existing Result + LOGERROR.
-                Result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.LOGERROR,
+                result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.LOGERROR,
                     "NULL Refund object in COMPLIST in InitialLoad().");
             }
             // Rendering is skipped on any earlier failure, so a failed LoadByKey never shows a
             // half-loaded refund.
-            if (Result.IsSuccess)
+            if (result.IsSuccess)
             {
                 //render the dynamic controls
-                Result += RenderRefundInfoViewerPage();
+                result += RenderRefundInfoViewerPage();
             }   
-            return Result;
+            return result;
         }
         /// <summary>
         /// Next Button was clicked in the info viewer.
@@ -441,19 +441,19 @@ namespace Welririx.Billing
                     sColRefundPayment.PrimaryColumn = "gcRefundItemKey";
 
                     //Add Refund Item Amount.
-                    GridColumn gcAdjustmentNumber = new GridColumn("gcRefundItemAmount", "Item Amount", "RefundItem.Amount");
-                    gcAdjustmentNumber.ToolTip = "Refund Item Amount";
-                    gcAdjustmentNumber.Format = EditBox.TextFormats.Currency;
-                    gcAdjustmentNumber.DecimalPlaces = 2;
+                    GridColumn gcRefundItemAmount = new GridColumn("gcRefundItemAmount", "Item Amount", "RefundItem.Amount");
+                    gcRefundItemAmount.ToolTip = "Refund Item Amount";
+                    gcRefundItemAmount.Format = EditBox.TextFormats.Currency;
+                    gcRefundItemAmount.DecimalPlaces = 2;
                     //set the columns to be added in the GridSubColumnLink
-                    sColRefundPayment.Columns.Add(gcAdjustmentNumber);
+                    sColRefundPayment.Columns.Add(gcRefundItemAmount);
 
                     //Add Refund Item Type.
-                    GridColumn gcAdjustmentType = new GridColumn("gcRefundItemType", "Type", "RefundItem.RefundItemType");
-                    gcAdjustmentType.ToolTip = "Refund Item Type";
-                    gcAdjustmentType.Width = Unit.Pixel(85);
+                    GridColumn gcRefundItemType = new GridColumn("gcRefundItemType", "Type", "RefundItem.RefundItemType");
+                    gcRefundItemType.ToolTip = "Refund Item Type";
+                    gcRefundItemType.Width = Unit.Pixel(85);
                     //set the columns to be added in the GridSubColumnLink
-                    sColRefundPayment.Columns.Add(gcAdjustmentType);
+                    sColRefundPayment.Columns.Add(gcRefundItemType);
 
                     //Add Adjustment key to the Column.
                     //set the columns to be added in the GridSubColumnLink
@@ -636,15 +636,15 @@ namespace Welririx.Billing
             IRefund objRefund = this.CompList.GetByID(m_REFUND) as IRefund;
             if (objRefund != null)
             {
-                GroupArea gaAdjustment = (this.FindControl(m_REFUNDINFOGroupArea) as GroupArea);
-                if (gaAdjustment != null)
+                GroupArea gaRefundInfo = this.FindControl(m_REFUNDINFOGroupArea) as GroupArea;
+                if (gaRefundInfo != null)
                 {
-                    gaAdjustment.IconUrl = m_REFUNDIcon;
-                    gaAdjustment.Title = "REFUND # " + objRefund.RefundKey;
+                    gaRefundInfo.IconUrl = m_REFUNDIcon;
+                    gaRefundInfo.Title = "REFUND # " + objRefund.RefundKey;
                     // Clearing first keeps a Next or Previous re-render from stacking a second
                     // summary on the old one.
-                    gaAdjustment.Controls.Clear();
-                    DynamicGUI objDynamicGui = new DynamicGUI(gaAdjustment);
+                    gaRefundInfo.Controls.Clear();
+                    DynamicGUI objDynamicGui = new DynamicGUI(gaRefundInfo);
                     // A constructor never returns null, so this else branch cannot run.
                     if (objDynamicGui != null)
                     {

@@ -93,16 +93,16 @@ namespace Welririx.Billing
 			
 			if (result.IsSuccess)
 			{
-				object o_objCtrlVal = this.GetControlValueContaining(m_REFUNDSTATUSDropDownBox);
-				if (o_objCtrlVal != null)
+				object objCtrlVal = this.GetControlValueContaining(m_REFUNDSTATUSDropDownBox);
+				if (objCtrlVal != null)
 				{
-					String strS_REFUNDStatusCommonID = Converter.CastToString(o_objCtrlVal);
-					if (strS_REFUNDStatusCommonID.Trim().Length > 0)
+					String strRefundStatusCommonID = Converter.CastToString(objCtrlVal);
+					if (strRefundStatusCommonID.Trim().Length > 0)
 					{
 						// A blank status selection adds no filter, so the search returns refunds
 						// of every status; only a non-blank common ID narrows results to that
 						// "Refund.Status".
-						collFilterChildren.Add(new DB.IDOperativeByCommonID(m_BILLINGProductFamily, "Refund.Status", DB.ComparisonOperator.Equals, strS_REFUNDStatusCommonID));
+						collFilterChildren.Add(new DB.IDOperativeByCommonID(m_BILLINGProductFamily, "Refund.Status", DB.ComparisonOperator.Equals, strRefundStatusCommonID));
 					}
 				}
 				else
@@ -122,12 +122,12 @@ namespace Welririx.Billing
 		public Result OnClickAccountPopup()
 		{
 			Result result = Result.Success;
-			object o_objCtrlVal = this.GetControlValueContaining(m_ACCOUNTEditBox);
-			if (o_objCtrlVal != null)
+			object objCtrlVal = this.GetControlValueContaining(m_ACCOUNTEditBox);
+			if (objCtrlVal != null)
 			{
 				// The current account box text is passed to the pop-up, and OnCloseAccountPopup
 				// receives the result when it closes.
-				result += this.CallChildApplet(m_ACCOUNTNUMBER_SEARCHApplet, new EventDelegate(OnCloseAccountPopup), new object[] { Converter.CastToString(o_objCtrlVal) });
+				result += this.CallChildApplet(m_ACCOUNTNUMBER_SEARCHApplet, new EventDelegate(OnCloseAccountPopup), new object[] { Converter.CastToString(objCtrlVal) });
 			}
 			else
 			{
